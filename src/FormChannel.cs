@@ -104,6 +104,13 @@ namespace R3
 			ListViewItem item = this.listViewChannel.Items[this.listViewChannel.SelectedIndices[0]];
 			Item info = (Item)item.Tag;
 
+			// ▼ 指定ブラウザで開く
+			if( FormR3.WebLink )
+			{
+				System.Diagnostics.Process.Start( FormR3.WebLinkPath, "\"" + info.Link + "\"" );
+				return;
+			}
+
 			// ▼ リンクを読み込み
 			this.webBrowser.Stop();
 			this.webBrowser.Navigate( new Uri( info.Link ) );
@@ -151,6 +158,9 @@ namespace R3
 			// ▼ 既読処理
 			info.Unread = false;
 			item.ImageIndex = 1;
+
+			// ▼ 添付があれば再生可
+			this.menuItemPlay.Enabled = ( info.Enclosure != null );
 		}
 
 		/// <summary>

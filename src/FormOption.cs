@@ -136,10 +136,18 @@ namespace R3
 		public FormOption()
 		{
 			InitializeComponent();
+
+			// ▼ 現在の設定を表示
+			this.checkBoxWebLink.Checked = FormR3.WebLink;
+			this.textBoxWebLink.Text = FormR3.WebLinkPath;
+			checkBoxWebLink_CheckStateChanged( this, EventArgs.Empty );
 		}
 
 		private void menuItemOK_Click( object sender, EventArgs e )
 		{
+			// ▼ 設定を保持
+			FormR3.WebLink = checkBoxWebLink.Checked;
+			FormR3.WebLinkPath = textBoxWebLink.Text;
 			DialogResult = DialogResult.OK;
 			Close();
 		}
@@ -153,11 +161,18 @@ namespace R3
 		private void checkBoxWebLink_CheckStateChanged( object sender, EventArgs e )
 		{
 			textBoxWebLink.Enabled = checkBoxWebLink.Checked;
-			textBoxWebLink.Enabled = checkBoxWebLink.Checked;
+			buttonWebLink.Enabled = checkBoxWebLink.Checked;
 		}
 
 		private void buttonWebLink_Click( object sender, EventArgs e )
 		{
+			// ▼ ブラウザを選択
+			OpenFileDialog dlg = new OpenFileDialog();
+			if( dlg.ShowDialog() == DialogResult.OK )
+			{
+				textBoxWebLink.Text = dlg.FileName;
+			}
+			dlg.Dispose();
 		}
 	}
 }

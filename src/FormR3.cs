@@ -20,6 +20,7 @@ namespace R3
 
         private String m_setting = String.Empty;
         private String m_read = String.Empty;
+        private String m_option = String.Empty;
         private List<R3.RSS.Channel> m_channels = new List<R3.RSS.Channel>();
 		private System.Windows.Forms.MenuItem menuItemExit;
 		private System.Windows.Forms.StatusBar statusBar;
@@ -27,6 +28,8 @@ namespace R3
 		private System.Windows.Forms.MenuItem menuItem1;
 		private System.Windows.Forms.MenuItem menuItemAdd;
 		private System.Windows.Forms.MenuItem menuItemDel;
+		private System.Windows.Forms.MenuItem menuItemProperty;
+		private System.Windows.Forms.MenuItem menuItemOption;
 		private System.Windows.Forms.MenuItem menuItem4;
 		private System.Windows.Forms.MenuItem menuItemAbout;
 		private System.Windows.Forms.TreeView treeViewChannel;
@@ -38,6 +41,11 @@ namespace R3
         /// constructor can rely on it.
         /// </summary>
         public static string StartPosition = String.Empty;
+        /// <summary>
+        /// Chosen in FormOption and kept in option.lst: open links in the program at WebLinkPath.
+        /// </summary>
+        public static bool WebLink = false;
+        public static string WebLinkPath = String.Empty;
 
 		public FormR3()
 		{
@@ -45,14 +53,15 @@ namespace R3
 
             m_setting = StartPosition + Path.DirectorySeparatorChar + "channel.lst";
             m_read = StartPosition + Path.DirectorySeparatorChar + "read.lst";
+            m_option = StartPosition + Path.DirectorySeparatorChar + "option.lst";
 			
 			treeViewChannel.Indent = 16;
 		}
 
         static FormR3()
         {
-            string url = Assembly.GetExecutingAssembly().GetName().CodeBase;
-            // Both list files live in this directory, derived from the assembly's CodeBase.
+            string url = Assembly.GetExecutingAssembly().Location;
+            // Both list files live in the directory that holds the assembly.
             StartPosition = Path.GetDirectoryName(url);
         }
 
@@ -90,7 +99,9 @@ namespace R3
             this.menuItem1 = new System.Windows.Forms.MenuItem();
             this.menuItemAdd = new System.Windows.Forms.MenuItem();
             this.menuItemDel = new System.Windows.Forms.MenuItem();
+            this.menuItemProperty = new System.Windows.Forms.MenuItem();
             this.menuItem3 = new System.Windows.Forms.MenuItem();
+            this.menuItemOption = new System.Windows.Forms.MenuItem();
             this.menuItem4 = new System.Windows.Forms.MenuItem();
             this.menuItemAbout = new System.Windows.Forms.MenuItem();
             this.menuItem5 = new System.Windows.Forms.MenuItem();
@@ -111,6 +122,7 @@ namespace R3
             // 
             this.menuItemMenu.MenuItems.Add(this.menuItem1);
             this.menuItemMenu.MenuItems.Add(this.menuItem3);
+            this.menuItemMenu.MenuItems.Add(this.menuItemOption);
             this.menuItemMenu.MenuItems.Add(this.menuItem4);
             this.menuItemMenu.MenuItems.Add(this.menuItem5);
             this.menuItemMenu.MenuItems.Add(this.menuItemExit);
@@ -120,6 +132,7 @@ namespace R3
             // 
             this.menuItem1.MenuItems.Add(this.menuItemAdd);
             this.menuItem1.MenuItems.Add(this.menuItemDel);
+            this.menuItem1.MenuItems.Add(this.menuItemProperty);
             this.menuItem1.Text = "チャンネル";
             // 
             // menuItemAdd
@@ -132,9 +145,19 @@ namespace R3
             this.menuItemDel.Text = "削除";
             this.menuItemDel.Click += new System.EventHandler(this.menuItemDel_Click);
             // 
+            // menuItemProperty
+            // 
+            this.menuItemProperty.Text = "プロパティ";
+            this.menuItemProperty.Click += new System.EventHandler(this.menuItemProperty_Click);
+            // 
             // menuItem3
             // 
             this.menuItem3.Text = "-";
+            // 
+            // menuItemOption
+            // 
+            this.menuItemOption.Text = "オプション";
+            this.menuItemOption.Click += new System.EventHandler(this.menuItemOption_Click);
             // 
             // menuItem4
             // 
@@ -247,6 +270,7 @@ namespace R3
         private void FormR3_Load(object sender, System.EventArgs e)
         {
             LoadChannelList();
+            LoadOptionList();
             UpdateList();
             UpdateChannel(true);
 
@@ -257,6 +281,7 @@ namespace R3
         {
             SaveChannelList();
             SaveReadList();
+            SaveOptionList();
         }
 
         private void menuItemExit_Click(object sender, System.EventArgs e)
@@ -304,6 +329,7 @@ namespace R3
             }
 
             FormProperty f = new FormProperty();
+            f.Channel = ch;
             f.ShowDialog();
             f.Dispose();
         }
@@ -767,6 +793,28 @@ namespace R3
                     sw.WriteLine(hash);
                 }
             }
+            sw.Close();
+        }
+
+        /// <summary>
+        /// Two lines: whether links open in the chosen program, and that program's path.
+        /// </summary>
+        private void LoadOptionList()
+        {
+            if (File.Exists(m_option) == true)
+            {
+                StreamReader sr = new StreamReader(m_option);
+                WebLink = Boolean.Parse(sr.ReadLine());
+                WebLinkPath = sr.ReadLine();
+                sr.Close();
+            }
+        }
+
+        private void SaveOptionList()
+        {
+            StreamWriter sw = new StreamWriter(m_option);
+            sw.WriteLine(WebLink);
+            sw.WriteLine(WebLinkPath);
             sw.Close();
         }
 

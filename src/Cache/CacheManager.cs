@@ -11,7 +11,7 @@ namespace R3.Cache
 		static CacheManager()
 		{
 			// ▼ EXEのパスをキャッシュパスに指定
-			string assem = Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string assem = Assembly.GetExecutingAssembly().Location;
 			CacheDirectory = Path.GetDirectoryName( assem ) + Path.DirectorySeparatorChar +
 								"cache";
 		}
