@@ -251,6 +251,26 @@ namespace R3.Tests
 		}
 
 		[Test]
+		public void StartReadsItemsWithoutTitleOrEnclosureLengthAndKeepsTheirReadMarks()
+		{
+			string odd = Path.Combine( dir, "odd.xml" );
+			File.WriteAllText( odd, "<?xml version=\"1.0\"?><rss version=\"2.0\"><channel><title>Odd</title>" +
+				"<item><description>d</description><enclosure url=\"http://localhost/m.mp3\"/></item>" +
+				"<item><title>e</title><enclosure url=\"http://localhost/e.mp3\" length=\"\" type=\"audio/mpeg\"/></item></channel></rss>" );
+			FormR3 f = Start( odd );
+			Assert.AreEqual( "未読一覧(2) 最新一覧(0) チャンネル Odd(2)", Texts( f ) );
+			Enter( f, "Odd", c => {
+				Pick( c, 0 );
+				Pick( c, 1 );
+				Back( c );
+			} );
+			Item( f, "メニュー", "終了" ).PerformClick();
+
+			f = Start();
+			Assert.AreEqual( "未読一覧(0) 最新一覧(0) チャンネル Odd(0)", Texts( f ) );
+		}
+
+		[Test]
 		public void AddChannelOnlyWhenItReads()
 		{
 			FormR3 f = Start();
@@ -352,7 +372,7 @@ namespace R3.Tests
 		public void OptionIsKeptAndLinkStartsChosenProgram()
 		{
 			string browser = Path.Combine( dir, "browser.sh" ), got = Path.Combine( dir, "got.txt" );
-			File.WriteAllText( browser, "#!/bin/sh\necho \"$1\" > '" + got + "'\n" );
+			File.WriteAllText( browser, "#!/bin/sh\necho \"$1\" >> '" + got + "'\n" );
 			Process.Start( "chmod", "+x " + browser ).WaitForExit();
 			FormR3 f = Start( ten );
 			Click( f, o => {
@@ -375,11 +395,15 @@ namespace R3.Tests
 			f = Start();
 			Assert.IsTrue( FormR3.WebLink );
 			Assert.AreEqual( browser, FormR3.WebLinkPath );
+			// Opening 操作 on a2 starts nothing; リンク on a1 does.
 			Enter( f, "Ten", c => {
+				Pick( c, 1 );
+				Item( c, "操作" ).PerformClick();
+				Pick( c, 0 );
 				Item( c, "操作", "リンク" ).PerformClick();
 				Back( c );
 			} );
-			for( int i = 0; i < 50 && ( !File.Exists( got ) || File.ReadAllText( got ).Length == 0 ); i++ )
+			for( int i = 0; i < 50 && ( !File.Exists( got ) || !File.ReadAllText( got ).Contains( "a1" ) ); i++ )
 			{
 				Thread.Sleep( 100 );
 			}

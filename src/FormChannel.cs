@@ -113,7 +113,7 @@ namespace R3
 
 			// ▼ リンクを読み込み
 			this.webBrowser.Stop();
-			this.webBrowser.Navigate( new Uri( info.Link ) );
+			this.webBrowser.Navigate( info.Link );
 			this.listViewChannel.Focus();
 		}
 
@@ -293,7 +293,6 @@ namespace R3
 			this.menuItemMenu.MenuItems.Add( this.menuItemLink );
 			this.menuItemMenu.MenuItems.Add( this.menuItemPlay );
 			this.menuItemMenu.Text = "操作";
-			this.menuItemMenu.Click += new System.EventHandler( this.menuItemLink_Click );
 			// 
 			// menuItemLink
 			// 

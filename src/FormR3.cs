@@ -609,6 +609,7 @@ namespace R3
                     // ネットワークが無い場合
                     if (CheckNetwork() == false)
                     {
+                        statusBar.Text = "接続されていません";
                         return;
                     }
                 }
@@ -680,11 +681,11 @@ namespace R3
 
         /// <summary>
         /// Read-marker key: the hex hash codes of channel URL, item title and link joined by
-        /// underscores, with "0" in place of a null link.
+        /// underscores, with "0" in place of a null title or link.
         /// </summary>
         private string CreateHash(R3.RSS.Channel ch, R3.RSS.Item item)
         {
-            String hash = String.Format("{0}_{1}_{2}", ch.URL.GetHashCode().ToString("x"), item.Title.GetHashCode().ToString("x"), item.Link != null ? item.Link.GetHashCode().ToString("x") : "0");
+            String hash = String.Format("{0}_{1}_{2}", ch.URL.GetHashCode().ToString("x"), item.Title != null ? item.Title.GetHashCode().ToString("x") : "0", item.Link != null ? item.Link.GetHashCode().ToString("x") : "0");
             return hash;
         }
 

@@ -181,11 +181,20 @@ namespace R3.RSS
 					case "enclosure":
 						info.Enclosure = new Enclosure();
 						XmlAttribute xa = element.Attributes["url"];
-						info.Enclosure.URL = xa.InnerText;
+						if( xa != null )
+						{
+							info.Enclosure.URL = xa.InnerText;
+						}
 						xa = element.Attributes["length"];
-						info.Enclosure.Length = long.Parse( xa.InnerText );
+						if( xa != null )
+						{
+							long.TryParse( xa.InnerText, out info.Enclosure.Length );
+						}
 						xa = element.Attributes["type"];
-						info.Enclosure.Type = xa.InnerText;
+						if( xa != null )
+						{
+							info.Enclosure.Type = xa.InnerText;
+						}
 						break;
 					}
 				}
