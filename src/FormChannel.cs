@@ -198,12 +198,12 @@ namespace R3
 				return;
 			}
 
-			// ▼ RSSの指定URLを生成して
+			// ▼ 添付の指定URLを生成して
 			WebRequest req = WebRequest.Create( info.Enclosure.URL );
 
 			// ▼ データを取得
 			WebResponse response = req.GetResponse();
-			Stream rss = response.GetResponseStream();
+			Stream stream = response.GetResponseStream();
 
 			// ▼ 保存
 			byte[] buffer = new byte[10240];
@@ -215,15 +215,15 @@ namespace R3
 			this.Controls.Add( pbar );
 			pbar.Maximum = (int)info.Enclosure.Length;
 
-			SetProgressValueDelegate fancy = new SetProgressValueDelegate( SetProgressValue );
+			SetProgressValueDelegate setProgressValue = new SetProgressValueDelegate( SetProgressValue );
 			int readlen;
 			do
 			{
-				readlen = rss.Read( buffer, 0, buffer.Length );
+				readlen = stream.Read( buffer, 0, buffer.Length );
 				fout.Write( buffer, 0, readlen );
 
 				// ▼ プログレスバー更新
-				pbar.Invoke( fancy, pbar, (int)( fout.Length ) );
+				pbar.Invoke( setProgressValue, pbar, (int)( fout.Length ) );
 			}
 			while( readlen != 0 );
 
@@ -233,7 +233,7 @@ namespace R3
 
 			// ▼ ストリーム閉じる
 			fout.Close();
-			rss.Close();
+			stream.Close();
 
 			// ▼ プレーヤー起動
 			System.Diagnostics.Process.Start( "wmplayer.exe", "\"" + fn + "\"" );
