@@ -60,9 +60,9 @@ namespace R3
 
         static FormR3()
         {
-            string url = Assembly.GetExecutingAssembly().Location;
+            string location = Assembly.GetExecutingAssembly().Location;
             // Both list files live in the directory that holds the assembly.
-            StartPosition = Path.GetDirectoryName(url);
+            StartPosition = Path.GetDirectoryName(location);
         }
 
 		/// <summary>
@@ -320,7 +320,7 @@ namespace R3
             }
         }
 
-         private void menuItemProperty_Click(object sender, System.EventArgs e)
+        private void menuItemProperty_Click(object sender, System.EventArgs e)
         {
             R3.RSS.Channel ch = GetSelectChannel();
             if (ch == null)
@@ -530,7 +530,7 @@ namespace R3
             }
             if (root != null)
             {
-                root.Text = String.Format("{0}({1})", (String)root.Tag, total);
+                root.Text = String.Format("{0}({1})", root.Tag, total);
             }
 
             root = null;
@@ -546,7 +546,7 @@ namespace R3
             if (root != null)
             {
                 List<R3.RSS.Item> list = GetLatestList();
-                root.Text = String.Format("{0}({1})", (String)root.Tag, list.Count);
+                root.Text = String.Format("{0}({1})", root.Tag, list.Count);
                 list.Clear();
             }
 
@@ -675,8 +675,7 @@ namespace R3
             {
                 return null;
             }
-            R3.RSS.Channel ch = tn.Tag as R3.RSS.Channel;
-            return ch;
+            return tn.Tag as R3.RSS.Channel;
         }
 
         /// <summary>
@@ -685,8 +684,7 @@ namespace R3
         /// </summary>
         private string CreateHash(R3.RSS.Channel ch, R3.RSS.Item item)
         {
-            String hash = String.Format("{0}_{1}_{2}", ch.URL.GetHashCode().ToString("x"), item.Title != null ? item.Title.GetHashCode().ToString("x") : "0", item.Link != null ? item.Link.GetHashCode().ToString("x") : "0");
-            return hash;
+            return String.Format("{0}_{1}_{2}", ch.URL.GetHashCode().ToString("x"), item.Title != null ? item.Title.GetHashCode().ToString("x") : "0", item.Link != null ? item.Link.GetHashCode().ToString("x") : "0");
         }
 
         /// <summary>
@@ -873,7 +871,7 @@ namespace R3
                 String hostName = Dns.GetHostName();
                 System.Net.IPHostEntry pHost = System.Net.Dns.GetHostByName(hostName);
                 System.Net.IPAddress myIpAddr = pHost.AddressList[0];
-                b = System.Net.IPAddress.IsLoopback(myIpAddr) ? false : true;
+                b = !System.Net.IPAddress.IsLoopback(myIpAddr);
             }
             catch
             {
