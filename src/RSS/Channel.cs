@@ -90,7 +90,6 @@ namespace R3.RSS
 			var list = xml.SelectNodes( xpath, xmgr );
 			foreach( XmlNode work in list )
 			{
-				Item info = new Item();
 				foreach( XmlNode element in work )
 				{
 					switch( element.Name )
@@ -135,10 +134,9 @@ namespace R3.RSS
 
 			// ▼ xpath指定して
 			var xpath = "/rss/channel";
-		var list = xml.SelectNodes( xpath );
+			var list = xml.SelectNodes( xpath );
 			foreach( XmlNode work in list )
 			{
-				Item info = new Item();
 				foreach( XmlNode element in work )
 				{
 					switch( element.Name )
@@ -152,7 +150,7 @@ namespace R3.RSS
 
 			// ▼ xpath指定して
 			xpath = "/rss/channel/item";
-		list = xml.SelectNodes( xpath );
+			list = xml.SelectNodes( xpath );
 			foreach( XmlNode work in list )
 			{
 				Item info = new Item();
