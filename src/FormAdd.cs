@@ -82,8 +82,7 @@ namespace R3
 			// With nothing selected, cut and copy leave the clipboard as it was.
 			if (textBoxURL.SelectedText.Length != 0)
 			{
-				String TXT = textBoxURL.SelectedText;
-				Clipboard.SetDataObject(TXT);
+				Clipboard.SetDataObject(textBoxURL.SelectedText);
 				textBoxURL.SelectedText = String.Empty;
 			}
 		}
@@ -98,14 +97,14 @@ namespace R3
 
 		private void menuItemPaste_Click(object sender, System.EventArgs e)
 		{
-			IDataObject Obj = Clipboard.GetDataObject();
-			if (Obj.GetDataPresent(DataFormats.Text) == true)
+			IDataObject data = Clipboard.GetDataObject();
+			if (data.GetDataPresent(DataFormats.Text) == true)
 			{
 				// The clipboard text goes in at SelectionStart; any selected text stays in place
 				// rather than being replaced.
-				int Temp = textBoxURL.SelectionStart;
-				String Txt = textBoxURL.Text;
-				textBoxURL.Text = Txt.Substring(0, Temp) + (String)Obj.GetData(DataFormats.Text) + Txt.Substring(Temp);
+				int start = textBoxURL.SelectionStart;
+				String text = textBoxURL.Text;
+				textBoxURL.Text = text.Substring(0, start) + (String)data.GetData(DataFormats.Text) + text.Substring(start);
 			}
 		}
 
