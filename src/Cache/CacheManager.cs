@@ -11,8 +11,8 @@ namespace R3.Cache
 		static CacheManager()
 		{
 			// ▼ EXEのパスをキャッシュパスに指定
-			string assem = Assembly.GetExecutingAssembly().Location;
-			CacheDirectory = Path.GetDirectoryName( assem ) + Path.DirectorySeparatorChar +
+			string location = Assembly.GetExecutingAssembly().Location;
+			CacheDirectory = Path.GetDirectoryName( location ) + Path.DirectorySeparatorChar +
 								"cache";
 		}
 
